@@ -464,12 +464,11 @@ public class AdsService : MonoBehaviour
             if (EARN_MORE_TIME.Equals(location))
             {
                 GameConfiguration gameConfiguration = GameUtility.GetGameConfiguration();
-                gameConfiguration.moreTime += 1;
+                gameConfiguration.moreTime += 2;
                 GameUtility.Save(gameConfiguration);
 
 
                 PlatformDialog.SetButtonLabel("OK", null);
-                // The counter goes up by 1 while the message says 2.
                 PlatformDialog.Show("FREE", "Congrats!. You've earned 2 More Time", PlatformDialog.Type.SubmitOnly, () =>
                 {
                     Debug.Log("OK");
@@ -507,6 +506,7 @@ public class AdsService : MonoBehaviour
         else
         {
             ResumeAudio();
+            SubSequentBootup();
         }
     }
 

@@ -142,7 +142,7 @@ public class GameOverScreen : BaseScreen {
 					bonusImgTransform.GetComponent<Image>().sprite = freezeTime;
 					message = "you've earned a freeze time!";
 				}
-				else if(bonus == GamePlayScreen.Bonus.MORETIME)
+				else if(bonus == GamePlayScreen.Bonus.MORE_TIME)
 				{
 					gameConfiguration.moreTime++;
 					bonusImgTransform.GetComponent<Image>().sprite = moreTime;
