@@ -164,7 +164,7 @@ namespace UnityEngine
         {
             foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
             {
-                if ((field.IsPublic || field.IsDefined(typeof(SerializeField))) && !field.IsNotSerialized) yield return field;
+                if (field.IsPublic || field.IsDefined(typeof(SerializeField))) yield return field;
             }
         }
 
