@@ -204,7 +204,11 @@ public static class LeanTween
     public static LTDescr color(RectTransform rectTrans, Color to, float time)
     {
         GameObject gameObject = rectTrans.gameObject;
-        return Add(gameObject, time, () => new Vector3(GetColor(gameObject).r, GetColor(gameObject).g, GetColor(gameObject).b), from => new Vector3(to.r, to.g, to.b),
+        return Add(gameObject, time, () =>
+        {
+            Color start = GetColor(gameObject);
+            return new Vector3(start.r, start.g, start.b);
+        }, from => new Vector3(to.r, to.g, to.b),
             value => SetColor(gameObject, new Color(value.x, value.y, value.z, GetColor(gameObject).a)));
     }
 
