@@ -73,7 +73,16 @@ public static class SceneBuilder
         Root("ScreenManager").AddComponent<ScreenManager>().screens = new BaseScreen[]
         {
             Home(canvas), Level(canvas), GamePlay(canvas), GameOver(canvas), Store(canvas),
-            Pause(canvas), Completed(canvas), Loading(canvas), WatchVideo(canvas), AppRater(canvas), IAP(canvas, purchaser.products), Power(canvas)
+            Dialog<PauseScreen>(canvas, "Pause", "paused", ("resume_button", pause => pause.OnResume), ("menu_button", pause => pause.OnMenu)),
+            Dialog<CompletedScreen>(canvas, "Completed", "every level is done", ("close_button", completed => completed.CloseDialog)),
+            Dialog<LoadingScreen>(canvas, "Loading", "loading"),
+            Dialog<WatchVideoScreen>(canvas, "WatchVideo", "watch a video to go on",
+                ("video_button", watchVideo => watchVideo.PlayVideo), ("close_button", watchVideo => watchVideo.CloseDialog)),
+            Dialog<AppRaterScreen>(canvas, "AppRater", "enjoying the game? write a review",
+                ("review_button", appRater => appRater.WriteAReview), ("close_button", appRater => appRater.Close)),
+            IAP(canvas, purchaser.products),
+            Dialog<PowerScreen>(canvas, "Power", "watch a video to earn more time",
+                ("video_button", power => power.PlayVideo), ("close_button", power => power.CloseDialog))
         };
 
         foreach (GameObject root in roots)
@@ -205,48 +214,6 @@ public static class SceneBuilder
         return store;
     }
 
-    private static PauseScreen Pause(GameObject canvas)
-    {
-        PauseScreen pause = AddScreen<PauseScreen>(canvas, "Pause");
-        Label(pause.gameObject, "Text", "paused");
-        AddButton(pause.gameObject, "resume_button", pause.OnResume);
-        AddButton(pause.gameObject, "menu_button", pause.OnMenu);
-        return pause;
-    }
-
-    private static CompletedScreen Completed(GameObject canvas)
-    {
-        CompletedScreen completed = AddScreen<CompletedScreen>(canvas, "Completed");
-        Label(completed.gameObject, "Text", "every level is done");
-        AddButton(completed.gameObject, "close_button", completed.CloseDialog);
-        return completed;
-    }
-
-    private static LoadingScreen Loading(GameObject canvas)
-    {
-        LoadingScreen loading = AddScreen<LoadingScreen>(canvas, "Loading");
-        Label(loading.gameObject, "Text", "loading");
-        return loading;
-    }
-
-    private static WatchVideoScreen WatchVideo(GameObject canvas)
-    {
-        WatchVideoScreen watchVideo = AddScreen<WatchVideoScreen>(canvas, "WatchVideo");
-        Label(watchVideo.gameObject, "Text", "watch a video to go on");
-        AddButton(watchVideo.gameObject, "video_button", watchVideo.PlayVideo);
-        AddButton(watchVideo.gameObject, "close_button", watchVideo.CloseDialog);
-        return watchVideo;
-    }
-
-    private static AppRaterScreen AppRater(GameObject canvas)
-    {
-        AppRaterScreen appRater = AddScreen<AppRaterScreen>(canvas, "AppRater");
-        Label(appRater.gameObject, "Text", "enjoying the game? write a review");
-        AddButton(appRater.gameObject, "review_button", appRater.WriteAReview);
-        AddButton(appRater.gameObject, "close_button", appRater.Close);
-        return appRater;
-    }
-
     private static IAPScreen IAP(GameObject canvas, IAPProduct[] products)
     {
         IAPScreen iap = AddScreen<IAPScreen>(canvas, "IAP");
@@ -259,13 +226,18 @@ public static class SceneBuilder
         return iap;
     }
 
-    private static PowerScreen Power(GameObject canvas)
+    /// <summary>
+    /// A screen with one text and its buttons, each wired to a handler of the screen's script.
+    /// </summary>
+    private static T Dialog<T>(GameObject canvas, string name, string text, params (string button, Func<T, Action> handler)[] buttons) where T : BaseScreen
     {
-        PowerScreen power = AddScreen<PowerScreen>(canvas, "Power");
-        Label(power.gameObject, "Text", "watch a video to earn more time");
-        AddButton(power.gameObject, "video_button", power.PlayVideo);
-        AddButton(power.gameObject, "close_button", power.CloseDialog);
-        return power;
+        T dialog = AddScreen<T>(canvas, name);
+        Label(dialog.gameObject, "Text", text);
+        foreach (var button in buttons)
+        {
+            AddButton(dialog.gameObject, button.button, button.handler(dialog));
+        }
+        return dialog;
     }
 
     /// <summary>

@@ -92,6 +92,13 @@ public abstract class GameTest : IDisposable
         return "Game Play/Photo Holder/Type" + LevelManager.SharedInstance().currentLevel.type + "/" + photo.name;
     }
 
+    /// <summary>Picks wrong photos, then lets the next frame see the time run out.</summary>
+    protected static void LoseByWrongPicks(int picks)
+    {
+        for (int i = 0; i < picks; i++) Host.Click(Photo(false));
+        Host.Frame();
+    }
+
     protected static int TimeLeft
     {
         get { return int.Parse(TextOf("Game Play/Timer")); }

@@ -137,9 +137,7 @@ public class JobTests : GameTest
     public void ATimeOutOffersAVideoThatAddsTimeAndPlayGoesOn()
     {
         StartLevel(3);
-        Host.Click(Photo(false));
-        Host.Click(Photo(false));
-        Host.Frame();
+        LoseByWrongPicks(2);
         Assert.True(Shown("WatchVideo"));
         Host.Click("WatchVideo/video_button");
         Host.Wait(2.5f);
@@ -276,9 +274,7 @@ public class JobTests : GameTest
     {
         GameOverScreen.count = 1;
         StartLevel(2);
-        Host.Click(Photo(false));
-        Host.Click(Photo(false));
-        Host.Click(Photo(false));
+        LoseByWrongPicks(3);
         Host.Wait(3.3f);
         Assert.True(Shown("AppRater"));
         Host.Click("AppRater/review_button");

@@ -11,12 +11,6 @@ public class RuleTests : GameTest
 {
     private static AdsService Ads { get { return AdsService.SharedInstance(); } }
 
-    private static void LoseByWrongPicks(int picks)
-    {
-        for (int i = 0; i < picks; i++) Host.Click(Photo(false));
-        Host.Frame();
-    }
-
     [Fact]
     public void LevelsComeInBlocksOfFiveAndATimeOutGoesBackToTheBlocksFirst()
     {
