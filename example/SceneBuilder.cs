@@ -21,7 +21,7 @@ public static class SceneBuilder
         roots.Clear();
         PlayerPrefs.UseFile(playerPrefsFile);
         Application.dataPath = AppContext.BaseDirectory;
-        Application.identifier = "com.example.oddoneout";
+        Application.identifier = "com.example.photogame";
         Application.version = "1.0";
         Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
         Screen.width = 1440;
@@ -113,7 +113,7 @@ public static class SceneBuilder
     {
         HomeScreen home = AddScreen<HomeScreen>(canvas, "Home");
         GameObject screen = home.gameObject;
-        Label(screen, "Title", "odd one out");
+        Label(screen, "Title", "photo game");
         AddButton(screen, "play_button", home.OnPlayClicked);
         Child(AddButton(screen, "audio_button", home.OnAudioClick).gameObject, "Anim").AddComponent<Animator>();
         AddButton(screen, "store_button", home.OnStoreClicked);

@@ -179,6 +179,7 @@ public class GameOverScreen : BaseScreen {
         }
 		else
         {
+            transform.Find("title").gameObject.SetActive(false);
             bonusImgTransform.GetComponent<Image>().sprite = wrongImage;
             bonusImgTransform.GetComponent<RectTransform>().sizeDelta = prevRectTransformDelta;
             bonusImgTransform.GetComponent<RectTransform>().localPosition = prevRectTransformPosition;

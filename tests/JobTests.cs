@@ -59,7 +59,7 @@ public class JobTests : GameTest
         Host.Click("Home/rate_button");
         Host.Click("Home/leaderboard_button");
         Host.Click("Home/achievements_button");
-        Assert.Contains("[open] market://details?id=com.example.oddoneout", Log);
+        Assert.Contains("[open] market://details?id=com.example.photogame", Log);
         Assert.Contains("[play games] leaderboard screen opened", Log);
         Assert.Contains("[play games] achievements screen opened", Log);
     }
@@ -278,7 +278,7 @@ public class JobTests : GameTest
         Host.Wait(3.3f);
         Assert.True(Shown("AppRater"));
         Host.Click("AppRater/review_button");
-        Assert.Contains("[open] market://details?id=com.example.oddoneout", Log);
+        Assert.Contains("[open] market://details?id=com.example.photogame", Log);
         Assert.True(Config.appRater.rated);
         Host.Wait(0.5f);
         Assert.False(Shown("AppRater"));
@@ -303,7 +303,7 @@ public class JobTests : GameTest
         Assert.Contains("[facebook] app activated", Log);
         IShareResult shared = null;
         FacebookManager.Share(result => shared = result);
-        Assert.Equal("https://play.google.com/store/apps/details?id=com.example.oddoneout", FB.SharedLink.ToString());
+        Assert.Equal("https://play.google.com/store/apps/details?id=com.example.photogame", FB.SharedLink.ToString());
         Assert.NotNull(shared);
     }
 

@@ -22,6 +22,7 @@ public class RuleTests : GameTest
         Host.Click("WatchVideo/close_button");
         Host.Wait(3.3f);
         Assert.Equal("LOOSER", TextOf("Game Over/Text"));
+        Assert.False(Shown("Game Over/title"));
         Assert.Equal(11, Config.currentLevel);
         Host.Wait(2.1f);
         Assert.True(Shown("Home"));
