@@ -14,6 +14,10 @@ public class RuleTests : GameTest
     [Fact]
     public void LevelsComeInBlocksOfFiveAndATimeOutGoesBackToTheBlocksFirst()
     {
+        StartLevel(25);
+        Host.Click(Photo(true));
+        Host.Wait(8.4f);
+        Save(config => config.completedAllLevels = false);
         StartLevel(13);
         Assert.Equal("11", TextOf("Level/Start"));
         Assert.Equal("15", TextOf("Level/End"));
