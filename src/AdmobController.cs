@@ -57,10 +57,15 @@ public class AdmobController : BaseController
 
     IEnumerator InitAdmob()
     {
-        // Only the Android IDs are read here; the iOS fields are not used by this method.
+#if UNITY_IOS
+        string adUnitId = iosBannerId;
+        string interstitialAdUnitId = iosInterstitialId;
+        rewardVideoId = iosRewardVideoId;
+#else
         string adUnitId = androidBannerId;
         string interstitialAdUnitId = androidInterstitialId;
         rewardVideoId = androidRewardVideoId;
+#endif
 
         ad = Admob.Instance();
 

@@ -68,7 +68,6 @@ public class AssetBundleLoader : MonoBehaviour
         GameObject screenObj = ScreenManager.ShowDialog("Loading");
         AssetBundleCreateRequest createRequest = AssetBundle.LoadFromFileAsync(Path.Combine(Application.streamingAssetsPath, "stage" + stage));
         yield return createRequest;
-        // The previous bundle is replaced without being unloaded.
         nextBundle = createRequest.assetBundle;
         if (nextBundle == null)
         {
@@ -77,6 +76,11 @@ public class AssetBundleLoader : MonoBehaviour
             yield break;
         }
         Debug.Log("bundle: " + nextBundle);
+        // The previous stage's bundle is unloaded; sprites already taken from it stay.
+        if (bundle != null)
+        {
+            bundle.Unload(false);
+        }
         bundle = nextBundle;
         ScreenManager.HideDialog(screenObj);
     }

@@ -56,10 +56,18 @@ public class FBAudienceNetworkController : BaseController
         // Create the interstitial unit with a placement ID (generate your own on the Facebook app settings).
         // Use different ID for each ad placement in your game.
         string placementId = string.Empty;
-        
+#if UNITY_IOS
+        placementId = iosInterstitialId;
+#else
         placementId = androidInterstitialId;
-        
+#endif
 
+        // The ad it replaces is released, and the new one is not showable until it loads.
+        if (interstitialAd != null)
+        {
+            interstitialAd.Dispose();
+        }
+        isLoaded = false;
         interstitialAd = new InterstitialAd(placementId);
 
         // Register OnLoad, OnClose and Error callbacks
@@ -127,6 +135,7 @@ public class FBAudienceNetworkController : BaseController
 
     public override bool ShowStaticInterstitial(string location)
     {
+        this.location = location;
         StartCoroutine(ShowInterstitial());
         return true;
     }

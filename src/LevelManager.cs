@@ -109,9 +109,10 @@ public class LevelManager : MonoBehaviour
 			Debug.Log ("Error: " + www.error);
 			yield return null;
 		}
-		else if (www.texture != null && action != null)
+		else if (www.texture is Texture2D texture && action != null)
 		{
-			action.Invoke (www.texture);
+			action.Invoke (texture);
 		}
+		www.Dispose ();
 	}
 }

@@ -29,7 +29,7 @@ public class VungleController : BaseController
 		}
 		Debug.Log ("Vungle Awake");
 
-		Vungle.init (androidAppId, "Test_iOS", "Test_Windows");
+		Vungle.init (androidAppId, iosAppId, "Test_Windows");
 	}
 
 	/// <summary>

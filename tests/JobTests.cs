@@ -310,11 +310,14 @@ public class JobTests : GameTest
     [Fact]
     public void TheNextStageLoadsBehindTheLoadingDialog()
     {
-        Object.FindObjectOfType<AssetBundleLoader>().LoadNextStage(25);
+        AssetBundleLoader loader = Object.FindObjectOfType<AssetBundleLoader>();
+        loader.LoadLocalBundle(1);
+        loader.LoadNextStage(25);
         Assert.True(Shown("Loading"));
         Host.Wait(0.5f);
         Assert.False(Shown("Loading"));
         Assert.Contains("bundle: stage2", Log);
+        Assert.Equal("stage2", Assert.Single(AssetBundle.GetAllLoadedAssetBundles()).name);
         Assert.Equal("background", AssetBundleLoader.GetSprite("background").name);
         Assert.Equal(64, AssetBundleLoader.LoadStreamingAsset("game_images/1/correct_1.png").width);
     }

@@ -136,6 +136,19 @@ public class RuleTests : GameTest
     }
 
     [Fact]
+    public void AnAudienceNetworkAdThatFailsToReloadFallsBack()
+    {
+        Boot(() => AdStandIn.NoAds.UnionWith(new[] { "Vungle", "Chartboost", "Admob" }));
+        Host.Wait(2.5f);
+        AdStandIn.NoAds.Add("Fan");
+        FBAudienceNetworkController.SharedInstance().CacheStaticInterstitial(AdsService.NON_REWARD_STATIC);
+        Host.Wait(0.5f);
+        Assert.False(Ads.ShowInterstitialWithBackup(AdsService.NON_REWARD_STATIC));
+        Host.Frame();
+        Assert.False(AudioListener.pause);
+    }
+
+    [Fact]
     public void WithNoVideoTheResultScreenShowsAStaticInterstitial()
     {
         Boot(() => AdStandIn.NoAds.UnionWith(new[] { "Vungle", "Admob", "Fan" }));

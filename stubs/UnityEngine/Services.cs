@@ -275,6 +275,11 @@ namespace UnityEngine
                 return new Texture2D(width, height) { name = Path.GetFileNameWithoutExtension(path) };
             }
         }
+
+        /// <summary>Nothing native is held here.</summary>
+        public void Dispose()
+        {
+        }
     }
 
     /// <summary>
@@ -282,11 +287,30 @@ namespace UnityEngine
     /// </summary>
     public class AssetBundle : Object
     {
+        private static readonly List<AssetBundle> loaded = new List<AssetBundle>();
         private string folder;
+
+        static AssetBundle()
+        {
+            EnginePlayer.SceneEnded += () => loaded.Clear();
+        }
 
         public static AssetBundle LoadFromFile(string path)
         {
-            return Directory.Exists(path) ? new AssetBundle { folder = path, name = Path.GetFileName(path) } : null;
+            if (!Directory.Exists(path)) return null;
+            AssetBundle bundle = new AssetBundle { folder = path, name = Path.GetFileName(path) };
+            loaded.Add(bundle);
+            return bundle;
+        }
+
+        public static IEnumerable<AssetBundle> GetAllLoadedAssetBundles()
+        {
+            return loaded.ToArray();
+        }
+
+        public void Unload(bool unloadAllLoadedObjects)
+        {
+            loaded.Remove(this);
         }
 
         public static AssetBundleCreateRequest LoadFromFileAsync(string path)
