@@ -51,8 +51,8 @@ public class AssetBundleLoader : MonoBehaviour
     {
         // A stage boundary is crossed only when currentLevel is a multiple of 25, for example 50
         // to 51 moves stage 2 to stage 3.
-        int currentStage = (int)Mathf.CeilToInt(currentLevel / STAGE_LEVELS_COUNT);
-        int nextStage = (int)Mathf.CeilToInt((currentLevel + 1) / STAGE_LEVELS_COUNT);
+        int currentStage = Mathf.CeilToInt(currentLevel / STAGE_LEVELS_COUNT);
+        int nextStage = Mathf.CeilToInt((currentLevel + 1) / STAGE_LEVELS_COUNT);
         if (currentStage == nextStage)
         {
             return;

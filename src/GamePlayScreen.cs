@@ -336,7 +336,7 @@ public class GamePlayScreen : BaseScreen
 			GameUtility.Save (gameConfiguration);
 			RefreshValues ();
 
-			int val = Mathf.RoundToInt (250);
+			int val = 250;
 			// Extra time is capped at the starting value of 1000, so 900 left plus 250 gives 1000,
 			// not 1150. ContinueByVideo adds 500 without this cap.
 			if (timeLeft + val > 1000) {
@@ -559,7 +559,7 @@ public class GamePlayScreen : BaseScreen
 	public void ContinueByVideo()
 	{
 		ScreenManager.HideDialog (watchVideoDialog);
-		int val = Mathf.RoundToInt (500);
+		int val = 500;
 		timeLeft = timeLeft + val;
 		paused = false;
 	}
@@ -579,9 +579,9 @@ public class GamePlayScreen : BaseScreen
 		else
 		{
 			PlayClip ("error");
-			int subtractValue = Mathf.RoundToInt (400);
+			int subtractValue = 400;
 			if (level.type == 1) {
-				subtractValue = Mathf.RoundToInt (500);
+				subtractValue = 500;
 			}
 			// A wrong pick costs 400 units on type 2 levels and 500 on type 1, clamped at zero.
 			// Zero then triggers the timeout branch on the next Update.

@@ -21,7 +21,7 @@ public class HomeScreen : BaseScreen {
 
 		playButton = transform.Find("play_button").GetComponent<Button>();
 		audioButton = transform.Find("audio_button").GetComponent<Button>();
-		audioAnimator = (Animator)audioButton.transform.Find("Anim").GetComponent<Animator>();
+		audioAnimator = audioButton.transform.Find("Anim").GetComponent<Animator>();
 
 		RefreshAudioUI();
 	}

@@ -36,7 +36,7 @@ public class LevelManager : MonoBehaviour
 	{
 		// Needs a TextAsset "imagedata" under Resources holding a bare JSON array of levels. If it
 		// is missing, .text throws.
-		TextAsset imageData = ((TextAsset)Resources.Load<TextAsset> ("imagedata"));
+		TextAsset imageData = Resources.Load<TextAsset> ("imagedata");
 		levels = JsonHelper.getJsonArray<Level> (imageData.text);
 	}
 
