@@ -88,14 +88,12 @@ public class AssetBundleLoader : MonoBehaviour
     public static Sprite GetSprite(string spriteName)
     {
         // Throws if no bundle has been loaded yet.
-        Sprite sprite = bundle.LoadAsset(spriteName, typeof(Sprite)) as Sprite;
-        return sprite;
+        return bundle.LoadAsset(spriteName, typeof(Sprite)) as Sprite;
     }
 
     public static Texture2D LoadStreamingAsset(string assetPath)
     {
-        WWW www = null;
-        www = new WWW(Path.Combine(Application.streamingAssetsPath, assetPath));
+        WWW www = new WWW(Path.Combine(Application.streamingAssetsPath, assetPath));
         // Busy-waits on the calling thread until the read completes; the frame is blocked
         // meanwhile.
         while (!www.isDone) { }

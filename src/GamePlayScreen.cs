@@ -559,8 +559,7 @@ public class GamePlayScreen : BaseScreen
 	public void ContinueByVideo()
 	{
 		ScreenManager.HideDialog (watchVideoDialog);
-		int val = 500;
-		timeLeft = timeLeft + val;
+		timeLeft = timeLeft + 500;
 		paused = false;
 	}
 
@@ -599,7 +598,7 @@ public class GamePlayScreen : BaseScreen
 			tempAnimator.SetTrigger ("Wrong");
 
 			LeanTween.cancel (button.gameObject);
-			LTDescr animation = LeanTween.rotateAroundLocal(button.gameObject,Vector3.forward,20,0.2f).setEase(LeanTweenType.easeShake).setLoopClamp().setRepeat(2);
+			LeanTween.rotateAroundLocal(button.gameObject,Vector3.forward,20,0.2f).setEase(LeanTweenType.easeShake).setLoopClamp().setRepeat(2);
 		}
 	}
 
@@ -629,13 +628,7 @@ public class GamePlayScreen : BaseScreen
 
 		if(level != null)
 		{
-			string correctImage = level.correctimage;
-			string wrongImage = level.wrongimage;
-			int id = level.id;
 			int type = level.type;
-
-			int correctImagefileExtentionIndex = correctImage.LastIndexOf (".");
-			int wrongImagefileExtentionIndex = wrongImage.LastIndexOf (".");
 
 			if (type == 1)
 			{
@@ -679,12 +672,9 @@ public class GamePlayScreen : BaseScreen
 		int  i = Mathf.CeilToInt(timeLeft / 100f);
 		if (i < leftBullets.Length) {
 			for (int j = 0; j < leftBullets.Length; j++) {
-				SpriteRenderer sprite = null;
-				SpriteRenderer rightSprite = null;
-
 				// Bullets are counted from the end of the array, so the last entries stay visible
 				// longest. Only leftBullets are faded.
-				sprite = leftBullets [leftBullets.Length - 1 - j];
+				SpriteRenderer sprite = leftBullets [leftBullets.Length - 1 - j];
 				if (j < i) {
 					sprite.color = new Color (sprite.material.color.r, sprite.material.color.g, sprite.material.color.b, 1f);
 				} else {
@@ -700,9 +690,7 @@ public class GamePlayScreen : BaseScreen
 	void ReloadBullets()
 	{
 		for (int i = 0; i < leftBullets.Length; i++) {
-			SpriteRenderer sprite = null;
-
-			sprite = leftBullets [i];
+			SpriteRenderer sprite = leftBullets [i];
 			LeanTween.alpha (sprite.gameObject, 1f, 0);
 		}
 	}

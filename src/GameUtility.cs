@@ -125,8 +125,7 @@ public class GameUtility : MonoBehaviour {
 		// In both branches the stored JSON is what gets loaded. A version change only updates the
 		// "version" key.
 		if(!appVersion.Equals(currentVersion)){
-			GameConfiguration defaultConfig = JsonUtility.FromJson<GameConfiguration> (gameDefaults);
-			gameConfiguration = defaultConfig;
+			gameConfiguration = JsonUtility.FromJson<GameConfiguration> (gameDefaults);
 			PlayerPrefs.SetString ("version", appVersion);
 			PlayerPrefs.Save ();
 		}else{

@@ -21,9 +21,7 @@ public class Level
 	public void TextureToSprite (Texture2D correctImage, Texture2D wrongImage)
 	{
 		// Each sprite covers the full texture with its pivot at the centre.
-		Sprite correctimgSprite = Sprite.Create (correctImage, new Rect (0, 0, correctImage.width, correctImage.height), new Vector2 (0.5f, 0.5f));
-		Sprite wrongimgSprite = Sprite.Create (wrongImage, new Rect (0, 0, wrongImage.width, wrongImage.height), new Vector2 (0.5f, 0.5f));
-		correctSprite = correctimgSprite;
-		wrongSprite = wrongimgSprite;
+		correctSprite = Sprite.Create (correctImage, new Rect (0, 0, correctImage.width, correctImage.height), new Vector2 (0.5f, 0.5f));
+		wrongSprite = Sprite.Create (wrongImage, new Rect (0, 0, wrongImage.width, wrongImage.height), new Vector2 (0.5f, 0.5f));
 	}
 }

@@ -73,9 +73,7 @@ public class LevelManager : MonoBehaviour
 		get {
 			// Resolved from the saved level id on every access. Null if the saved id matches no
 			// level.
-			int levelId = GameUtility.GetGameConfiguration ().currentLevel;
-			Level level = LevelById (levelId);
-			return level;
+			return LevelById (GameUtility.GetGameConfiguration ().currentLevel);
 		}
 	}
 
@@ -95,8 +93,7 @@ public class LevelManager : MonoBehaviour
 	/// </summary>
 	public IEnumerator LoadTexture (string assetPath, System.Action<Texture2D> action)
 	{
-		WWW www = null;
-		www = new WWW (Path.Combine (Application.streamingAssetsPath, assetPath));
+		WWW www = new WWW (Path.Combine (Application.streamingAssetsPath, assetPath));
 
 		while (!www.isDone)
 		{

@@ -130,14 +130,12 @@ public class LevelScreen : BaseScreen {
     private void OnCorrectImageLoaded(Texture2D correctImage){
         // Stores the sprite on whatever level currentLevel resolves to at load time.
         Level level = LevelManager.SharedInstance().currentLevel;
-        Sprite correctimgSprite = Sprite.Create (correctImage, new Rect (0, 0, correctImage.width, correctImage.height), new Vector2 (0.5f, 0.5f));
-        level.correctSprite = correctimgSprite;
+        level.correctSprite = Sprite.Create (correctImage, new Rect (0, 0, correctImage.width, correctImage.height), new Vector2 (0.5f, 0.5f));
     }
 
     private void OnWrongImageLoaded(Texture2D wrongImage){
         Level level = LevelManager.SharedInstance().currentLevel;
-        Sprite wrongimgSprite = Sprite.Create (wrongImage, new Rect (0, 0, wrongImage.width, wrongImage.height), new Vector2 (0.5f, 0.5f));
-        level.wrongSprite = wrongimgSprite;
+        level.wrongSprite = Sprite.Create (wrongImage, new Rect (0, 0, wrongImage.width, wrongImage.height), new Vector2 (0.5f, 0.5f));
     }
 
 	public override void DeActivate ()

@@ -8,7 +8,6 @@ public class PhotoContainer : MonoBehaviour
 	public void DisposeStarAnimator(float theValue){
 		Debug.Log("Dispose star");
 		Dispose(theValue);
-		GameOverScreen gameOverScreen = (GameOverScreen)ScreenManager.ScreenByName ("Game Over");
 	}
 	
 	

@@ -41,8 +41,6 @@ public class UnityAdsController : BaseController
 	public override bool PlayVideoWithBackup(string location, bool incentivized){
         Debug.Log("UnityAdsController PlayVideo");
 
-        string placement = "rewardedVideo";
-
 		return false;
     }
 

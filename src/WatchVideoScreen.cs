@@ -44,6 +44,6 @@ public class WatchVideoScreen : BaseScreen
 		
 		// Requests an incentivized video for the CONTINUE_BY_VIDEO location. Nothing here waits
 		// for it to finish.
-		bool isPlaying = AdsService.SharedInstance().PlayVideoWithBackup(AdsService.CONTINUE_BY_VIDEO,true);
+		AdsService.SharedInstance().PlayVideoWithBackup(AdsService.CONTINUE_BY_VIDEO,true);
 	}
 }
