@@ -16,7 +16,7 @@ public class AdsService : MonoBehaviour
 
     public static string NON_REWARD_VIDEO = "NON_REWARD_VIDEO";
     public static string NON_REWARD_STATIC = "NON_REWARD_STATIC";
-    private static AdsService adsController;
+    private static AdsService adsService;
 
     private bool bootup = false;
     private bool adsRunning = false;
@@ -53,18 +53,18 @@ public class AdsService : MonoBehaviour
 
     public static AdsService SharedInstance()
     {
-        return adsController;
+        return adsService;
     }
 
     void Awake()
     {
-        if (adsController == null)
+        if (adsService == null)
         {
-            adsController = this;
+            adsService = this;
             DontDestroyOnLoad(gameObject);
 
         }
-        else if (adsController != this)
+        else if (adsService != this)
         {
             Destroy(gameObject);
             return;
